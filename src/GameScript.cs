@@ -59,7 +59,8 @@ public class GameScript : MonoBehaviour {
 	private GameObject GUIleveltimerword;
 	private GameObject GUILevelShow;
 
-	private int timescalefactor;
+	[HideInInspector]
+	public int timescalefactor;
 	private int timescaleconstant = 5;
 
 	//	#gui-lastCounter

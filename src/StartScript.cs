@@ -674,8 +674,8 @@ drawcardeffect.active = false;
 					b.a = a;
 					GUI.color = b;
 					GUI.DrawTexture(new Rect(sw/2-210*sr+30*sr,sh/2+400*sr,60*sr,60*sr),tex[9]);
-					// The rewarded offer shows the earned coins (at least 10) plus 100; the actual
-					// reward in HandleShowResult adds coinsadded.
+					// The rewarded offer shows the earned coins (at least 10) plus 100, the reward
+					// that HandleShowResult adds.
 					if(GUI.Button(new Rect(sw/2-150*sr+30*sr,sh/2+400*sr,300*sr,60*sr),"add "+(Mathf.Clamp(coinsadded,10,coinsadded)+100) +" more coins",GUIstyle[13])){
 						if(muteeffect ==0)buttonclick.Play();
 						ShowAd("rewardedVideo");
@@ -704,7 +704,7 @@ drawcardeffect.active = false;
 				SendMessage("StartFakeGame");
 			}
 			// "next" is offered only after a win (hp above 0) and while a next level exists.
-			if(levelnow+1<=leveltotal && lefthp >0){
+			if(levelnow+1<leveltotal && lefthp >0){
 				if(GUI.Button(new Rect(sw/2,sh/2+250*sr,200*sr,100*sr),"next",GUIstyle[5])){
 				if(muteeffect ==0)buttonclick.Play();
 				GUIstate = 2;
@@ -1008,8 +1008,9 @@ drawcardeffect.active = false;
 			yield return null;
 		}
 		((TextMesh) CounterObj.GetComponent(typeof(TextMesh))).text =string.Empty;
-        // Goes back to normal speed 1 if the player was slowing time, and to 5 otherwise.
-        if (((GameScript)GetComponent(typeof(GameScript))).playerobj != null) if (((PlayerScript)((GameScript)GetComponent(typeof(GameScript))).playerobj.GetComponent(typeof(PlayerScript))).timeslowing ==1) Time.timeScale = 1; else Time.timeScale = 5;
+        // Goes back to the speed the game had when paused (1 while the skill slows time, 5
+        // otherwise), which GameScript keeps while time is stopped.
+        if (((GameScript)GetComponent(typeof(GameScript))).playerobj != null) Time.timeScale = ((GameScript)GetComponent(typeof(GameScript))).timescalefactor;
 
         pausing = 0;
 	}
@@ -1310,7 +1311,7 @@ drawcardeffect.active = false;
         nextvideo = nextvideo-1;
 
 		levelnames = getlevelname(levelnow);
-		lefttime =Mathf.Round((Time.time-((GameScript) GetComponent(typeof(GameScript))).leveltimer)/5);
+		lefttime =(int)((Time.time-((GameScript) GetComponent(typeof(GameScript))).leveltimer)/5);
 
 
 		newlevelunlocked = 0;
@@ -1337,8 +1338,8 @@ Object.Instantiate(WinEffect,transform.position+new Vector3(0,0,10), transform.r
 		showpercentage = 100;
 		coinsaddedlerp = 0;
 		// Win reward is 3 per remaining hp plus the 1-based world and level numbers. Example: 4 hp
-		// on Lab 2.3 gives 12 + 2 + 3 = 17. levelnames still holds the previous result here,
-		// because it is only refreshed further down.
+		// on Lab 2.3 gives 12 + 2 + 3 = 17.
+		levelnames = getlevelname(levelnow);
 		coinsadded = (int)(coinsadded + Mathf.Round(lefthp*3+(levelnames.x+1  + levelnames.y+1 )*1));
 
         // A level with 0 stored stars has never been won, so the first win adds 20 coins.
@@ -1358,7 +1359,6 @@ Object.Instantiate(WinEffect,transform.position+new Vector3(0,0,10), transform.r
         savethis(levelnow+1,0);
         checkunlocknewlevel();
 
-		levelnames = getlevelname(levelnow);
 		SendMessage("UpdateStarLeaderboard",totalstar());
 
         advertised =0;
@@ -1464,6 +1464,7 @@ Object.Instantiate(WinEffect,transform.position+new Vector3(0,0,10), transform.r
         for(i=0;i<levelstar.Length;i++){
 
            if(i!=0)s+= "/";
+            levelstar[i] = 0;
             s+= 0;
         }
         PlayerPrefs.SetString("SaveData", s);
@@ -1615,7 +1616,7 @@ Object.Instantiate(WinEffect,transform.position+new Vector3(0,0,10), transform.r
         }
 
         if(muteeffect==1) GUI.DrawTexture(new Rect(10*sr,10*sr,wh,wh),tex[8]);
-        if(mutemusic==1) GUI.DrawTexture(new Rect(10*sr+10*sr+wh,10*sr,wh,wh),tex[8]);
+        if(mutemusic==1) GUI.DrawTexture(new Rect(10*sr+20*sr+wh,10*sr,wh,wh),tex[8]);
     }
     public void getmusic(){//get music setting
         if(PlayerPrefs.HasKey("muteeffect"))muteeffect = PlayerPrefs.GetInt("muteeffect");
@@ -1639,9 +1640,9 @@ Object.Instantiate(WinEffect,transform.position+new Vector3(0,0,10), transform.r
     public void HandleShowResult(ShowResult result) {
         switch(result) {
               case ShowResult.Finished:
-                // Watching the whole ad gives the round's coins a second time; advertised hides
-                // the offer for this result screen.
-                updatecoin(coins+coinsadded);
+                // Watching the whole ad gives the earned coins (at least 10) plus 100, as the
+                // offer names; advertised hides the offer for this result screen.
+                updatecoin(coins+Mathf.Clamp(coinsadded,10,coinsadded)+100);
                 advertised=1;
                  break;
               case ShowResult.Skipped:

@@ -20,6 +20,7 @@ public class hpScript : MonoBehaviour
 
     public virtual void Start()
     {
+        spawnparent = GameObject.Find("EmptyEnemy").gameObject;
     }
 
     public virtual void Update()
@@ -113,11 +114,11 @@ public class hpScript : MonoBehaviour
         if (damageeffect != null)
         {
             GameObject gameObject = UnityEngine.Object.Instantiate(damageeffect, transform.position, transform.rotation) as GameObject;
-            // Effects are parented under spawnparent, which Update looks up by name; a hit before
-            // the first Update has no parent to attach to.
+            // Effects are parented under spawnparent, which Start and Update look up by name.
             gameObject.transform.parent = spawnparent.transform;
         }
-        if (hp <= 0)
+        // Only the hit that takes hp to zero kills; a second hit in the same step would kill twice.
+        if (hp <= 0 && hp + dmg > 0)
         {
             // Credit for the kill goes to the enemy's target only when that target is tagged
             // Player.

@@ -111,7 +111,9 @@ public class Session
 			bool onScreen = d.rect.width > 0 && d.rect.height > 0 && d.rect.x < Width && d.rect.y < Height && d.rect.x + d.rect.width > 0 && d.rect.y + d.rect.height > 0;
 			if (d.color.a < 0.01f || !onScreen) continue;
 			string what = d.kind == "texture" ? d.texture : string.IsNullOrEmpty(d.text) ? "[" + d.style + "]" : "\"" + d.text.Replace("\n", " ") + "\"";
-			Runtime.Log("  " + d.kind + " " + what + " " + Box(d.rect));
+			// Labels and textures tinted other than white show the tint.
+			string tint = d.kind != "button" && (d.color.r < 1 || d.color.g < 1 || d.color.b < 1) ? string.Format(CultureInfo.InvariantCulture, " colour ({0:0.0},{1:0.0},{2:0.0})", d.color.r, d.color.g, d.color.b) : "";
+			Runtime.Log("  " + d.kind + " " + what + " " + Box(d.rect) + tint);
 		}
 		foreach (GameObject go in Runtime.SceneObjects())
 		{
@@ -120,7 +122,8 @@ public class Session
 			SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
 			bool shown = sprite != null && sprite.sprite != null && sprite.color.a > 0.01f && go.transform.lossyScale.x != 0;
 			if (go.tag == "Untagged" && shown) Runtime.Log("  sprite " + go.name + ": " + sprite.sprite.name);
-			if (go.tag != "Untagged" && go.tag != "MainCamera") Runtime.Log("  " + go.tag + " " + go.name + " " + go.transform.position);
+			// Tagged objects show where they are and which way they are turned (degrees, 0 is up).
+			if (go.tag != "Untagged" && go.tag != "MainCamera") Runtime.Log("  " + go.tag + " " + go.name + " " + go.transform.position + string.Format(CultureInfo.InvariantCulture, " turned {0:0}", Math.Round(go.transform.rotation.eulerAngles.z) % 360));
 		}
 	}
 }

@@ -301,8 +301,8 @@ public static class Scene
 		// Enemies, by the ids that the level layouts use.
 		GameObject[] enemies = new GameObject[12];
 		EnemyScript e = Enemy("Drone", 2, deadeffect, damageeffect);
-		e.Spawntype = 1; e.Mtype = 4; e.force = 1.5f; e.walkinterval = new Vector2(10, 20);
-		e.bullet = shotprefab; e.shootinterval = new Vector2(1.5f, 3);
+		e.Spawntype = 1; e.Mtype = 4; e.force = 0.3f; e.walkinterval = new Vector2(10, 20);
+		e.bullet = shotprefab; e.shootinterval = new Vector2(3, 5);
 		enemies[0] = Prefab(e.gameObject);
 
 		e = Enemy("Chaser", 1, deadeffect, damageeffect);

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -6,12 +7,21 @@ using Xunit;
 // Plays typed commands through the host, as a player would, and returns what it printed.
 public static class Play
 {
+	// The level list, from a start whose side is already chosen; the go button, held.
+	public const string List = "wait 5\ntap 400 840\nwait 2\n";
+	public const string Go = "wait 1\nhold 575 1055 0.5\n";
+
 	public static string Run(string commands, string prefs = null, int seed = 1)
 	{
 		StringWriter output = new StringWriter();
-		Session session = new Session(new[] { "--seed", seed.ToString(), "--prefs", prefs ?? NewPrefs() }, output);
-		session.Run(commands);
+		Start(prefs, output, seed).Run(commands);
 		return output.ToString();
+	}
+
+	// A running game, for a test that also calls into it between commands.
+	public static Session Start(string prefs, StringWriter output, int seed = 1)
+	{
+		return new Session(new[] { "--seed", seed.ToString(), "--prefs", prefs ?? NewPrefs() }, output);
 	}
 
 	// A prefs file, with the lines given (key, a tab, the value) saved in it first.
@@ -26,5 +36,18 @@ public static class Play
 	public static string LastScreen(string output)
 	{
 		return output.Substring(output.LastIndexOf("screen:"));
+	}
+
+	// A value the game saved.
+	public static string Saved(string prefs, string key)
+	{
+		return File.ReadAllLines(prefs).Single(l => l.StartsWith(key + "\t")).Split('\t')[1];
+	}
+
+	// Runs the commands and returns the screen after them.
+	public static string Look(Session game, StringWriter output, string commands)
+	{
+		game.Run(commands + "\nscreen");
+		return LastScreen(output.ToString());
 	}
 }
