@@ -10,10 +10,10 @@ namespace UnityEngine
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
-		public float mass = 1;
+		internal float angularVelocity;
+		internal float mass = 1;
 		public float drag;
-		public float angularDrag = 0.05f;
+		internal float angularDrag = 0.05f;
 		Vector2 force;
 		float torque;
 
@@ -51,7 +51,7 @@ namespace UnityEngine
 
 	public class Collision2D
 	{
-		public Collider2D collider;
+		internal Collider2D collider;
 		public GameObject gameObject { get { return collider.gameObject; } }
 	}
 

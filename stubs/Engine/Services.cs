@@ -14,7 +14,7 @@ namespace UnityEngine
 		internal static float frameDelta;
 		internal static bool inFixedStep;
 		public static float timeScale = 1;
-		public static float fixedDeltaTime = 0.02f;
+		internal static float fixedDeltaTime = 0.02f;
 
 		internal static void Reset()
 		{
@@ -177,7 +177,7 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying;
+		internal bool isPlaying;
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 	}
@@ -187,7 +187,7 @@ namespace UnityEngine
 	{
 		public float pitch = 1;
 		public float volume = 1;
-		public bool isPlaying;
+		internal bool isPlaying;
 
 		public void Play()
 		{
@@ -206,7 +206,7 @@ namespace UnityEngine
 	{
 		public Color backgroundColor = Color.black;
 		public float nearClipPlane = 0.3f;
-		public float orthographicSize = 5;
+		internal float orthographicSize = 5;
 
 		public static Camera main
 		{

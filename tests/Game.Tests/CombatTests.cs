@@ -95,7 +95,7 @@ public class CombatTests
 		screens = Until(game, output, "Bullet Laser");
 		Assert.Contains(screens, s => s.Contains("sprite WarningLine(Clone)"));
 		UnityEngine.Vector3 from = All(screens[^1], "Bullet Laser(Clone)")[0], middle = All(screens[^1], "Bullet laser")[0];
-		Assert.Contains(All(screens[^1], "Enemy Turret(Clone)"), t => (t - (2 * middle - from)).magnitude < 0.05f);
+		Assert.Contains(All(screens[^1], "Enemy Turret(Clone)"), t => UnityEngine.Vector3.Distance(t, 2 * middle - from) < 0.05f);
 		Assert.Contains("text GUI-Hp: 4", screens[^1]);
 
 		// Ship 11 takes about half the hits: the flash shows white and the hit points stay.
