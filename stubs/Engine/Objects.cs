@@ -98,26 +98,32 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-		public void SendMessage(string methodName) { Send(methodName, false, null); }
+		public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
-		public void SendMessage(string methodName, object value) { Send(methodName, true, value); }
-
-		void Send(string methodName, bool hasValue, object value)
+		// A message that no component takes is logged as an error, as the engine does.
+		public void SendMessage(string methodName, object value)
 		{
 			if (destroyed || !activeInHierarchy) return;
+			if (!Call(methodName, value, behaviour => true)) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+
+		// Calls the method on each of the object's behaviours that `takes` admits; one with a
+		// parameter gets the value, and one that returns IEnumerator is started as a coroutine.
+		// Answers whether any behaviour had the method.
+		internal bool Call(string methodName, object value, Predicate<MonoBehaviour> takes)
+		{
+			if (destroyed || !activeInHierarchy) return false;
 			bool received = false;
 			foreach (Component c in components.ToArray())
 			{
 				MonoBehaviour behaviour = c as MonoBehaviour;
-				if (behaviour == null) continue;
+				if (behaviour == null || !takes(behaviour)) continue;
 				MethodInfo method = Runtime.FindMethod(behaviour.GetType(), methodName);
 				if (method == null) continue;
 				received = true;
-				ParameterInfo[] parameters = method.GetParameters();
-				object[] args = parameters.Length == 0 ? new object[0] : new[] { hasValue ? value : null };
-				Runtime.Invoke(behaviour, method, args);
+				Runtime.Invoke(behaviour, method, method.GetParameters().Length == 0 ? new object[0] : new[] { value });
 			}
-			if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			return received;
 		}
 
 		public static GameObject Find(string name)

@@ -3,7 +3,6 @@
 // colliders whose overlaps send the trigger and collision messages.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -120,14 +119,7 @@ namespace UnityEngine
 
 		static void Deliver(GameObject go, string message, object value)
 		{
-			if (go.destroyed || !go.activeInHierarchy) return;
-			foreach (Component c in go.components.ToArray())
-			{
-				MonoBehaviour behaviour = c as MonoBehaviour;
-				if (behaviour == null || !behaviour.enabled || behaviour.destroyed) continue;
-				MethodInfo method = Runtime.FindMethod(behaviour.GetType(), message);
-				if (method != null && method.GetParameters().Length == 1) Runtime.Invoke(behaviour, method, new[] { value });
-			}
+			go.Call(message, value, behaviour => behaviour.enabled && !behaviour.destroyed);
 		}
 
 		// A circle or a box in the object's scaled space.

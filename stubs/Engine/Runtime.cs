@@ -174,16 +174,7 @@ namespace UnityEngine
 		static void CallAll(string name)
 		{
 			foreach (GameObject go in objects.ToArray())
-			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
-				foreach (Component c in go.components.ToArray())
-				{
-					MonoBehaviour behaviour = c as MonoBehaviour;
-					if (behaviour == null || !behaviour.started || !behaviour.enabled || behaviour.destroyed) continue;
-					MethodInfo method = FindMethod(behaviour.GetType(), name);
-					if (method != null && method.GetParameters().Length == 0) Invoke(behaviour, method, new object[0]);
-				}
-			}
+				go.Call(name, null, behaviour => behaviour.started && behaviour.enabled && !behaviour.destroyed);
 		}
 
 		// A new object gets Start once, before its first FixedUpdate or Update.
