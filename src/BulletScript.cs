@@ -64,7 +64,7 @@ public class BulletScript : MonoBehaviour
 				if(GetComponent(typeof(Rigidbody2D)) != null)
 				{
 					((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddForce(transform.up * Sforce);
-					((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddTorque(Storque * Random.Range(-1, 1));
+					((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddTorque(Storque * Random.Range(-1f, 1f));
 				}
 				break;
 			case 1:
@@ -75,7 +75,7 @@ public class BulletScript : MonoBehaviour
 				{
 					((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddForce(transform.up * Random.Range(Sforcex.x, Sforcex.y));
 					((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddForce(transform.right * Random.Range(Sforcey.x, Sforcey.y));
-					((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddTorque(Storque * Random.Range(-1, 1));
+					((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddTorque(Storque * Random.Range(-1f, 1f));
 				}
 				break;
 			case 3:
@@ -87,7 +87,7 @@ public class BulletScript : MonoBehaviour
 				startrotation.eulerAngles = startangles;
 				transform.localRotation = startrotation;
 				((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddForce(transform.up * Sforce);
-				((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddTorque(Storque * Random.Range(-1, 1));
+				((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddTorque(Storque * Random.Range(-1f, 1f));
 				}
 				break;
 		}
@@ -283,10 +283,10 @@ public class BulletScript : MonoBehaviour
 
 	public virtual void OnTriggerEnter2D(Collider2D other)
 	{
-		// Both checks ignore bullets on the same side and objects without a BulletScript; Hit is
-		// sent by name with this object's tag id.
+		// Both checks ignore bullets on the same side and objects without a BulletScript; each Hit
+		// gets the tag id of what hit it.
 		if(thishitbullet == true && other.gameObject.tag == "Bullet" && ((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))) != null && ((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))).side != side) other.SendMessage("Hit", gettagid(gameObject.tag));
-		if(bullethitthis == true && other.gameObject.tag == "Bullet" && ((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))) != null && ((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))).side != side) Hit(gettagid(gameObject.tag));
+		if(bullethitthis == true && other.gameObject.tag == "Bullet" && ((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))) != null && ((BulletScript)other.gameObject.GetComponent(typeof(BulletScript))).side != side) Hit(gettagid(other.gameObject.tag));
 	}
 	// other scripts
 

@@ -234,9 +234,10 @@ public class EnemyScript : MonoBehaviour
                     if (predictorobj != null && shoottimer - Time.time < 3)
                     {
                         // The scale shrinks steadily as the shot nears. With 3 s left it is 1.2,
-                        // with 1.5 s left it is 0.95, and at 0 s it is 0.7. This only runs in the
-                        // last 3 seconds, so the scale never goes above 1.2.
-                        float s = ((shoottimer - Time.time) / 3) * 0.5f + 0.7f;
+                        // with 1.5 s left it is 0.95, and at 0 s it is 0.7, where it stays while
+                        // the shot is held back. This only runs in the last 3 seconds, so the
+                        // scale never goes above 1.2.
+                        float s = Mathf.Clamp01((shoottimer - Time.time) / 3) * 0.5f + 0.7f;
                         predictorobj.transform.localScale = new Vector3(s, s, 1);
                     }
 
@@ -352,7 +353,7 @@ public class EnemyScript : MonoBehaviour
         GameObject obj = null;
         if (Atype == 2)
         {
-            obj = Instantiate(bullet, this.transform.position + transform.up * shootoffset, rotatorobj.transform.rotation) as GameObject;
+            obj = Instantiate(bullet, this.transform.position + rotatorobj.transform.up * shootoffset, rotatorobj.transform.rotation) as GameObject;
             obj.transform.parent = this.transform.parent;
             obj.GetComponent<BulletScript>().parentobj = this.gameObject;
             obj.GetComponent<BulletScript>().target = target;

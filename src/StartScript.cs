@@ -404,7 +404,9 @@ drawcardeffect.active = false;
 			GUI.Label(new Rect(0,sh-50*sr,200*sr,50*sr),versioncode,GUIstyle[12]);
 			GUI.DrawTexture(new Rect(sw/2-sh/2,0,sh,sh),tex[2]);
 
-			if(Input.GetKeyUp(KeyCode.Escape)) Application.Quit();
+			// The menu quits on the back key's press, and the level list and the ships screen go
+			// back on its release, so one press never does both.
+			if(Input.GetKeyDown(KeyCode.Escape)) Application.Quit();
 
 			if(GUI.Button(new Rect(sw/2-200*sr,sh/2-0*sr,400*sr,400*sr),string.Empty, GUIstyle[0])){
 				if(muteeffect ==0)buttonclick.Play();
@@ -491,7 +493,7 @@ drawcardeffect.active = false;
 			b = GUI.color;
 			b.a = a;
 			GUI.color = b;
-			if(GUI.Button(new Rect(10*sr,10*sr,100*sr,100*sr),string.Empty,GUIstyle[6])||Input.GetKeyDown(KeyCode.Escape))
+			if(GUI.Button(new Rect(10*sr,10*sr,100*sr,100*sr),string.Empty,GUIstyle[6])||Input.GetKeyUp(KeyCode.Escape))
 			{
 				if(muteeffect ==0)buttonclick.Play();
 				StartCoroutine(Lerp(0,0,1,2));
@@ -761,7 +763,7 @@ drawcardeffect.active = false;
 				GUI.color = b;
 				GUI.DrawTexture(new Rect(0,0,sw,120*sr),tex[0]);
 				GUI.color = Color.grey;
-                if(GUI.Button(new Rect(10*sr,10*sr,100*sr,100*sr),string.Empty,GUIstyle[6])||Input.GetKeyDown(KeyCode.Escape))
+                if(GUI.Button(new Rect(10*sr,10*sr,100*sr,100*sr),string.Empty,GUIstyle[6])||Input.GetKeyUp(KeyCode.Escape))
                 {
                     if(muteeffect ==0)buttonclick.Play();
                     GUIstate=0;

@@ -45,12 +45,13 @@ namespace UnityEngine
 	{
 		static bool held, wasHeld;
 		static Vector3 pointer;
-		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		static HashSet<KeyCode> pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
 
 		internal static void Reset()
 		{
 			held = wasHeld = false;
-			keys.Clear();
+			pressed.Clear();
+			released.Clear();
 		}
 
 		// Set by the host before each frame; y counts from the bottom, as the engine does.
@@ -60,13 +61,14 @@ namespace UnityEngine
 			pointer = position;
 		}
 
-		// Presses and releases a key within one frame.
-		public static void TapKey(KeyCode key) { keys.Add(key); }
+		// Presses a key in this frame; it is released in the next, as a player's press spans frames.
+		public static void TapKey(KeyCode key) { pressed.Add(key); }
 
 		internal static void EndFrame()
 		{
 			wasHeld = held;
-			keys.Clear();
+			released = pressed;
+			pressed = new HashSet<KeyCode>();
 		}
 
 		public static Vector3 mousePosition { get { return pointer; } }
@@ -75,8 +77,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return !held && wasHeld; }
 		public static int touchCount { get { return 0; } }
 		public static Touch GetTouch(int index) { return new Touch(); }
-		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
 	}
 
 	public static class Screen

@@ -62,7 +62,7 @@ public class Session
 				case "key":
 					if (w[1] != "escape") throw new FormatException("only escape");
 					Input.TapKey(KeyCode.Escape);
-					Frames(1, false, pointer, pointer);
+					Frames(2, false, pointer, pointer);
 					break;
 				case "screen": ShowScreen(); break;
 				default: Runtime.Log("unknown command: " + w[0]); break;

@@ -67,6 +67,8 @@ public class MenuTests
 		Assert.Equal("6,12,21,30,42,54,69,84,99", needed);
 		Assert.Contains("label \"Lab 10\"", output);
 		Assert.Equal(115, Saved(prefs, "SaveData").Split('/').Length);
+		// One press of the back key leaves the list and does not also quit the menu.
+		Assert.DoesNotContain("quit", output);
 		Assert.Equal(2, Regex.Matches(output, @"> (key escape|tap 60 60)\r?\nsound: buttonclick").Count);
 		Assert.Contains("button [play]", Play.LastScreen(output));
 
