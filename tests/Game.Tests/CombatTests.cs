@@ -30,17 +30,6 @@ public class CombatTests
 		return screens;
 	}
 
-	// Where each object of that name is.
-	static List<UnityEngine.Vector3> All(string screen, string what)
-	{
-		return Regex.Matches(screen, Regex.Escape(what) + @" \((\S+), (\S+)\)").Select(m => new UnityEngine.Vector3(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), 0)).ToList();
-	}
-
-	static int Number(string screen, string pattern)
-	{
-		return int.Parse(Regex.Match(screen, pattern).Groups[1].Value);
-	}
-
 	static int Clock(string screen)
 	{
 		return Number(screen, "GUI-InvertEnergyA: clock (\\d+)");

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -42,6 +45,18 @@ public static class Play
 	public static string Saved(string prefs, string key)
 	{
 		return File.ReadAllLines(prefs).Single(l => l.StartsWith(key + "\t")).Split('\t')[1];
+	}
+
+	// The number that the pattern's first group finds.
+	public static int Number(string text, string pattern)
+	{
+		return int.Parse(Regex.Match(text, pattern).Groups[1].Value);
+	}
+
+	// Where each object of that name is.
+	public static List<UnityEngine.Vector3> All(string screen, string what)
+	{
+		return Regex.Matches(screen, Regex.Escape(what) + @" \((\S+), (\S+)\)").Select(m => new UnityEngine.Vector3(float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), 0)).ToList();
 	}
 
 	// Runs the commands and returns the screen after them.

@@ -23,11 +23,6 @@ public class RoundTests
 		return int.Parse(Play.Saved(prefs, key));
 	}
 
-	static int Number(string text, string pattern)
-	{
-		return int.Parse(Regex.Match(text, pattern).Groups[1].Value);
-	}
-
 	// Plays on, a quarter second at a time, until the screen or the log shows what is awaited.
 	static string Until(Session game, StringWriter output, string awaited)
 	{
@@ -45,16 +40,11 @@ public class RoundTests
 		for (int i = 0; i < 5 && screen.Contains(tag) && screen.Contains("Player Player"); i++)
 		{
 			before = screen;
-			Match ship = Regex.Match(screen, @"Player Player \((\S+), (\S+)\)"), item = Regex.Match(screen, Regex.Escape(tag) + @" \((\S+), (\S+)\)");
-			float dx = (At(item, 1) - At(ship, 1)) * 128, dy = (At(ship, 2) - At(item, 2)) * 128;
+			UnityEngine.Vector3 ship = All(screen, "Player Player")[0], item = All(screen, tag)[0];
+			float dx = (item.x - ship.x) * 128, dy = (ship.y - item.y) * 128;
 			screen = Look(game, output, string.Format(CultureInfo.InvariantCulture, "drag 400 640 {0:0} {1:0} 0.3\nwait 0.1", 400 + dx, 640 + dy));
 		}
 		return screen;
-	}
-
-	static float At(Match m, int i)
-	{
-		return float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture);
 	}
 
 	[Fact]
