@@ -133,7 +133,7 @@ public class PlayerScript : MonoBehaviour
 		case 26:
 		case 27:
 		case 29:
-			if (timeslowing != 0 && !(Time.time <= shoottimer))
+			if (timeslowing != 0 && Time.time > shoottimer)
 			{
 				shoottimer = shootinterval + Time.time;
 				Shoot();
@@ -142,7 +142,7 @@ public class PlayerScript : MonoBehaviour
 		}
 		// Input slots are cleared only outside active, unpaused play. This stops stale touches
 		// from carrying into the next session.
-		if (((StartScript)((Component)Camera.main).GetComponent(typeof(StartScript))).pausing == 0 && ((StartScript)((Component)Camera.main).GetComponent(typeof(StartScript))).GUIstate == 2)
+		if (((StartScript)Camera.main.GetComponent(typeof(StartScript))).pausing == 0 && ((StartScript)Camera.main.GetComponent(typeof(StartScript))).GUIstate == 2)
 		{
 			return;
 		}
@@ -158,10 +158,10 @@ public class PlayerScript : MonoBehaviour
 
 	public virtual void Shoot()
 	{
-		GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(playerbullet, ((Component)this).transform.position + ((Component)this).transform.up * 0.2f, ((Component)this).transform.rotation);
-		gameObject.transform.parent = ((GameScript)((Component)Camera.main).GetComponent(typeof(GameScript))).spawnparent.transform;
-		((BulletScript)gameObject.GetComponent(typeof(BulletScript))).parentobj = ((Component)this).gameObject;
-		bulletspawnobj = gameObject;
+		GameObject bullet = Instantiate(playerbullet, transform.position + transform.up * 0.2f, transform.rotation);
+		bullet.transform.parent = ((GameScript)Camera.main.GetComponent(typeof(GameScript))).spawnparent.transform;
+		((BulletScript)bullet.GetComponent(typeof(BulletScript))).parentobj = gameObject;
+		bulletspawnobj = bullet;
 	}
 
 	public virtual void FixedUpdate()
@@ -183,7 +183,7 @@ public class PlayerScript : MonoBehaviour
 				StartCoroutine(SpawnSkill());
 			}
 		}
-		if (((StartScript)((Component)Camera.main).GetComponent(typeof(StartScript))).pausing == 0 && ((StartScript)((Component)Camera.main).GetComponent(typeof(StartScript))).GUIstate == 2)
+		if (((StartScript)Camera.main.GetComponent(typeof(StartScript))).pausing == 0 && ((StartScript)Camera.main.GetComponent(typeof(StartScript))).GUIstate == 2)
 		{
 			Getmpos();
 			for (int i = 0; i < mpos.Length; i++)
@@ -197,7 +197,7 @@ public class PlayerScript : MonoBehaviour
 						startpos = mtoworldpos(mpos[i]);
 						endpos = mtoworldpos(lmpos[i]);
 						movev = -Vector3.Normalize(startpos - endpos) * force * Mathf.Clamp(Vector3.Distance(startpos, endpos), 0f, 2f);
-						((Rigidbody2D)((Component)this).GetComponent(typeof(Rigidbody2D))).AddForce(-movev);
+						((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddForce(-movev);
 					}
 				}
 				else if (mpos[i] != epos && lmpos[i] == epos)
@@ -220,7 +220,7 @@ public class PlayerScript : MonoBehaviour
 					// Dividing by -40 flips the direction and weakens the push compared with drag
 					// mode. The pull is capped at 3 units.
 					movev = -Vector3.Normalize(startpos - endpos) * force * Mathf.Clamp(Vector3.Distance(startpos, endpos), 0f, 3f) / -40f;
-					((Rigidbody2D)((Component)this).GetComponent(typeof(Rigidbody2D))).AddForce(-movev);
+					((Rigidbody2D)GetComponent(typeof(Rigidbody2D))).AddForce(-movev);
 				}
 			}
 		}
@@ -239,7 +239,7 @@ public class PlayerScript : MonoBehaviour
 		case 26:
 		case 28:
 		case 29:
-			if (lpos != ((Component)this).transform.position)
+			if (lpos != transform.position)
 			{
 				FaceTarget(lpos);
 			}
@@ -259,30 +259,30 @@ public class PlayerScript : MonoBehaviour
 		case 25:
 		case 27:
 		{
-			Quaternion localRotation = ((Component)this).transform.localRotation;
+			Quaternion localRotation = transform.localRotation;
 			Vector3 eulerAngles = localRotation.eulerAngles;
-			eulerAngles.z = ((Component)this).transform.localRotation.eulerAngles.z + 1f;
+			eulerAngles.z = transform.localRotation.eulerAngles.z + 1f;
 			localRotation.eulerAngles = eulerAngles;
-			((Component)this).transform.localRotation = localRotation;
+			transform.localRotation = localRotation;
 			break;
 		}
 		}
 		// Stored after turning, so the next step faces the position left behind. FaceTarget adds
 		// 90 degrees to that direction.
-		lpos = ((Component)this).transform.position;
+		lpos = transform.position;
 	}
 
 	public virtual void OnGUI()
 	{
 		GUI.color = damageeffcolor;
 		// The damage flash fades toward zero alpha, slowed by timescaleconstant.
-		targeta = Mathf.Lerp(targeta, 0f, Time.deltaTime / (float)timescaleconstant);
+		targeta = Mathf.Lerp(targeta, 0f, Time.deltaTime / timescaleconstant);
 		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, targeta);
 		GUI.DrawTexture(new Rect(0f, 0f, sw, sh), tex[1]);
 		// The frost overlay scale follows timeslowing (0 or 1), so it grows to 10 while the skill
 		// is active.
 		frosty = Mathf.Lerp(frosty, timeslowing, Time.deltaTime);
-		invertobj.transform.position = ((Component)this).transform.position;
+		invertobj.transform.position = transform.position;
 		invertobj.transform.localScale = new Vector3(frosty * 10f, frosty * 10f, 1f);
 		if (!fakeplayer)
 		{
@@ -294,22 +294,22 @@ public class PlayerScript : MonoBehaviour
 	{
 		GUI.color = Color.white;
 		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
-		float num = 150f * sr;
-		float num2 = ((((StartScript)((Component)Camera.main).GetComponent(typeof(StartScript))).lefthander != 0) ? (num * 1.5f - num / 2f) : (sw - num / 2f - num * 1.5f));
+		float size = 150f * sr;
+		float x = ((((StartScript)Camera.main.GetComponent(typeof(StartScript))).lefthander != 0) ? (size * 1.5f - size / 2f) : (sw - size / 2f - size * 1.5f));
 		// An x of -10 is the "no touch" marker, so the joystick is drawn at its resting corner.
 		if (mpos[0].x == -10f)
 		{
-			GUI.DrawTexture(new Rect(num2, sh - num / 2f - num * 1.5f, num, num), tex[3]);
+			GUI.DrawTexture(new Rect(x, sh - size / 2f - size * 1.5f, size, size), tex[3]);
 		}
 		else
 		{
-			GUI.DrawTexture(new Rect(mpos[0].x - num / 6f, sh - mpos[0].y - num / 6f, num / 2f, num / 2f), tex[3]);
+			GUI.DrawTexture(new Rect(mpos[0].x - size / 6f, sh - mpos[0].y - size / 6f, size / 2f, size / 2f), tex[3]);
 		}
 		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
-		num2 = ((PlayerPrefs.GetInt("lefthander") != 0) ? 0f : (sw - num * 3f));
+		x = ((PlayerPrefs.GetInt("lefthander") != 0) ? 0f : (sw - size * 3f));
 		if (!joystickcontrol)
 		{
-			GUI.DrawTexture(new Rect(num2, sh - num * 3f, num * 3f, num * 3f), tex[2]);
+			GUI.DrawTexture(new Rect(x, sh - size * 3f, size * 3f, size * 3f), tex[2]);
 		}
 	}
 
@@ -322,7 +322,7 @@ public class PlayerScript : MonoBehaviour
 		case 11:
 			if (invertenergy == invertenergym)
 			{
-				UnityEngine.Object.Instantiate(playerbullet, ((Component)this).transform.position + new Vector3(0f, 0.5f, 0f), Quaternion.identity);
+				Instantiate(playerbullet, transform.position + new Vector3(0f, 0.5f, 0f), Quaternion.identity);
 				timeslowing = 1;
 				// The skill drops the time scale to 1, while deactivation restores 5. Normal play
 				// therefore runs at 5 and the skill slows it.
@@ -332,15 +332,14 @@ public class PlayerScript : MonoBehaviour
 			break;
 		case 17:
 		{
-			if (!(invertenergy == invertenergym))
+			if (invertenergy != invertenergym)
 			{
 				break;
 			}
-			((Behaviour)((Component)this).GetComponent(typeof(Collider2D))).enabled = false;
-			float a = 0.2f;
-			Color color = ((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).color;
-			color.a = a;
-			((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).color = color;
+			((Collider2D)GetComponent(typeof(Collider2D))).enabled = false;
+			Color spritecolor = ((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color;
+			spritecolor.a = 0.2f;
+			((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color = spritecolor;
 			timeslowing = 1;
 			break;
 		}
@@ -350,7 +349,7 @@ public class PlayerScript : MonoBehaviour
 				timeslowing = 1;
 				Time.timeScale = 1f;
 				timescalefactor = (int)Time.timeScale;
-				UnityEngine.Object.Instantiate(playerskillbullet, ((Component)this).transform.position + new Vector3(0f, 0f, 0f), Quaternion.identity);
+				Instantiate(playerskillbullet, transform.position + new Vector3(0f, 0f, 0f), Quaternion.identity);
 			}
 			break;
 		default:
@@ -372,7 +371,7 @@ public class PlayerScript : MonoBehaviour
 			if (timeslowing == 1)
 			{
 				timeslowing = 0;
-				Time.timeScale = 5f;
+				Time.timeScale = timescaleconstant;
 				timescalefactor = (int)Time.timeScale;
 			}
 			break;
@@ -383,27 +382,26 @@ public class PlayerScript : MonoBehaviour
 				break;
 			}
 			timeslowing = 0;
-			int a = 1;
-			Color color = ((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).color;
-			color.a = a;
-			((SpriteRenderer)((Component)this).GetComponent(typeof(SpriteRenderer))).color = color;
-			((Behaviour)((Component)this).GetComponent(typeof(Collider2D))).enabled = true;
+			Color spritecolor = ((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color;
+			spritecolor.a = 1;
+			((SpriteRenderer)GetComponent(typeof(SpriteRenderer))).color = spritecolor;
+			((Collider2D)GetComponent(typeof(Collider2D))).enabled = true;
 			break;
 		}
 		case 29:
 			if (timeslowing == 1)
 			{
 				timeslowing = 0;
-				Time.timeScale = 5f;
+				Time.timeScale = timescaleconstant;
 				// Type 29 removes the bullet spawned by the last Shoot call when its skill ends.
-				UnityEngine.Object.Destroy(bulletspawnobj);
+				Destroy(bulletspawnobj);
 			}
 			break;
 		default:
 			if (timeslowing == 1)
 			{
 				timeslowing = 0;
-				Time.timeScale = 5f;
+				Time.timeScale = timescaleconstant;
 				timescalefactor = (int)Time.timeScale;
 			}
 			break;
@@ -412,20 +410,20 @@ public class PlayerScript : MonoBehaviour
 
 	public virtual void DisplayHealth()
 	{
-		int hp = ((hpScript)((Component)this).GetComponent(typeof(hpScript))).hp;
-		int mhp = ((hpScript)((Component)this).GetComponent(typeof(hpScript))).mhp;
+		int hp = ((hpScript)GetComponent(typeof(hpScript))).hp;
+		int mhp = ((hpScript)GetComponent(typeof(hpScript))).mhp;
 		// Health fraction plus 0.5, so the ring scale runs from 0.5 at zero hp to 1.5 at full hp.
 		// The colour lerps below subtract the 0.5 back out. For example, hp 30 of mhp 60 gives
 		// scale 1.0 and colours halfway between the pairs.
-		float num = (float)hp * 1f / (float)mhp + 0.5f;
-		((TextMesh)Hpobj.GetComponent(typeof(TextMesh))).text = $"{string.Empty}{hp}";
+		float hpscale = hp * 1f / mhp + 0.5f;
+		((TextMesh)Hpobj.GetComponent(typeof(TextMesh))).text = string.Empty + hp;
 		Vector3 localScale = Hpobjc.transform.localScale;
-		localScale.x = Mathf.Lerp(Hpobjc.transform.localScale.x, num, Time.deltaTime / (float)timescaleconstant);
+		localScale.x = Mathf.Lerp(Hpobjc.transform.localScale.x, hpscale, Time.deltaTime / timescaleconstant);
 		Hpobjc.transform.localScale = localScale;
-		localScale.y = Mathf.Lerp(Hpobjc.transform.localScale.y, num, Time.deltaTime / (float)timescaleconstant);
+		localScale.y = Mathf.Lerp(Hpobjc.transform.localScale.y, hpscale, Time.deltaTime / timescaleconstant);
 		Hpobjc.transform.localScale = localScale;
-		((TextMesh)Hpobj.GetComponent(typeof(TextMesh))).color = Color.Lerp(color[1], color[0], num - 0.5f);
-		((SpriteRenderer)Hpobjc.GetComponent(typeof(SpriteRenderer))).color = Color.Lerp(color[3], color[2], num - 0.5f);
+		((TextMesh)Hpobj.GetComponent(typeof(TextMesh))).color = Color.Lerp(color[1], color[0], hpscale - 0.5f);
+		((SpriteRenderer)Hpobjc.GetComponent(typeof(SpriteRenderer))).color = Color.Lerp(color[3], color[2], hpscale - 0.5f);
 		invertenergydisplay = Mathf.Lerp(invertenergydisplay, invertenergy, Time.deltaTime * 2f);
 		((SpriteRenderer)invertenergyobj.GetComponent(typeof(SpriteRenderer))).sprite = clocktex[(int)Mathf.Round(invertenergy / invertenergym * 24f)];
 		if (timeslowing == 1)
@@ -440,7 +438,7 @@ public class PlayerScript : MonoBehaviour
 		else
 		{
 			// Energy gains invertaddrate / 5 per second of scaled time while no skill is active.
-			invertenergy += Time.deltaTime / 5f * invertaddrate;
+			invertenergy += Time.deltaTime / timescaleconstant * invertaddrate;
 		}
 		// Clamping lets energy land exactly on invertenergym, which the full-energy equality
 		// checks in SkillActivate depend on.
@@ -449,7 +447,7 @@ public class PlayerScript : MonoBehaviour
 
 	public virtual Vector3 mtoworldpos(Vector2 pos)
 	{
-		return ((Camera)((Component)Camera.main).GetComponent(typeof(Camera))).ScreenToWorldPoint(new Vector3(pos.x, pos.y, ((Camera)((Component)Camera.main).GetComponent(typeof(Camera))).nearClipPlane));
+		return Camera.main.ScreenToWorldPoint(new Vector3(pos.x, pos.y, Camera.main.nearClipPlane));
 	}
 
 	public virtual void Getmpos()
@@ -499,66 +497,65 @@ public class PlayerScript : MonoBehaviour
 
 	public virtual void FaceTarget(Vector3 target)
 	{
-		Vector3 vector = target - ((Component)this).transform.position;
-		// Converts radians to degrees.
-		float num = Mathf.Atan2(vector.y, vector.x) * 57.29578f;
-		Quaternion quaternion = Quaternion.AngleAxis(num + 90f, Vector3.forward);
-		((Component)this).transform.rotation = Quaternion.Slerp(((Component)this).transform.rotation, quaternion, Time.deltaTime * 10f);
+		Vector3 difference = target - transform.position;
+		float rotationZ = Mathf.Atan2(difference.y, difference.x) * Mathf.Rad2Deg;
+		Quaternion rotation = Quaternion.AngleAxis(rotationZ + 90f, Vector3.forward);
+		transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * 10f);
 	}
 
 	public virtual void OnTriggerEnter2D(Collider2D other)
 	{
-		if (((Component)other).gameObject.tag == "coin")
+		if (other.gameObject.tag == "coin")
 		{
-			((StartScript)((Component)Camera.main).gameObject.GetComponent(typeof(StartScript))).coinsadded = ((StartScript)((Component)Camera.main).gameObject.GetComponent(typeof(StartScript))).coinsadded + 5;
-			UnityEngine.Object.Instantiate(((GameScript)((Component)Camera.main).gameObject.GetComponent(typeof(GameScript))).coineffect, ((Component)other).gameObject.transform.position, Quaternion.identity);
-			UnityEngine.Object.Destroy(((Component)other).gameObject);
+			((StartScript)Camera.main.gameObject.GetComponent(typeof(StartScript))).coinsadded = ((StartScript)Camera.main.gameObject.GetComponent(typeof(StartScript))).coinsadded + 5;
+			Instantiate(((GameScript)Camera.main.gameObject.GetComponent(typeof(GameScript))).coineffect, other.gameObject.transform.position, Quaternion.identity);
+			Destroy(other.gameObject);
 		}
-		if (((Component)other).gameObject.tag == "skill")
+		if (other.gameObject.tag == "skill")
 		{
 			// Touching a pickup fires the skill and allows a new pickup to spawn once energy is
 			// full again.
 			SkillActivate();
 			spawnedpickup = 0;
-			UnityEngine.Object.Instantiate(skilleffect, ((Component)other).transform.position, Quaternion.identity);
-			UnityEngine.Object.Destroy(((Component)other).gameObject);
+			Instantiate(skilleffect, other.transform.position, Quaternion.identity);
+			Destroy(other.gameObject);
 		}
 	}
 
 	public virtual IEnumerator SpawnSkill()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(skillpickup, new Vector3(UnityEngine.Random.Range(-2.5f, 2.5f), UnityEngine.Random.Range(-4.5f, 4.5f), -1f), Quaternion.identity) as GameObject;
-		Quaternion rotation = gameObject.transform.rotation;
+		GameObject pickup = Instantiate(skillpickup, new Vector3(UnityEngine.Random.Range(-2.5f, 2.5f), UnityEngine.Random.Range(-4.5f, 4.5f), -1f), Quaternion.identity);
+		Quaternion rotation = pickup.transform.rotation;
 		Vector3 eulerAngles = rotation.eulerAngles;
 		eulerAngles.z = UnityEngine.Random.Range(0, 360);
 		rotation.eulerAngles = eulerAngles;
-		gameObject.transform.rotation = rotation;
-		gameObject.transform.parent = ((GameScript)((Component)Camera.main).GetComponent(typeof(GameScript))).spawnparent.transform;
+		pickup.transform.rotation = rotation;
+		pickup.transform.parent = ((GameScript)Camera.main.GetComponent(typeof(GameScript))).spawnparent.transform;
 		float size = 0f;
 		// The pickup grows over 30 frames and then snaps to 0.2.
 		for (int i = 0; i < 30; i++)
 		{
 			// The pickup can be collected and destroyed while it is still growing.
-			if (gameObject == null)
+			if (pickup == null)
 			{
 				break;
 			}
-			Vector3 localScale = gameObject.transform.localScale;
+			Vector3 localScale = pickup.transform.localScale;
 			localScale.x = size;
-			gameObject.transform.localScale = localScale;
+			pickup.transform.localScale = localScale;
 			localScale.y = size;
-			gameObject.transform.localScale = localScale;
+			pickup.transform.localScale = localScale;
 			size = Mathf.Lerp(size, 0.2f, Time.deltaTime * 2f);
 			yield return null;
 		}
-		if (!(gameObject == null))
+		if (pickup != null)
 		{
 			size = 0.2f;
-			Vector3 localScale = gameObject.transform.localScale;
+			Vector3 localScale = pickup.transform.localScale;
 			localScale.x = size;
-			gameObject.transform.localScale = localScale;
+			pickup.transform.localScale = localScale;
 			localScale.y = size;
-			gameObject.transform.localScale = localScale;
+			pickup.transform.localScale = localScale;
 		}
 	}
 
@@ -572,9 +569,5 @@ public class PlayerScript : MonoBehaviour
 		// Kills add energy, clamped so it never goes past full.
 		invertenergy += invertenergyaddkill;
 		invertenergy = Mathf.Clamp(invertenergy, 0f, invertenergym);
-	}
-
-	public virtual void Main()
-	{
 	}
 }
