@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class drawscript : MonoBehaviour
@@ -51,9 +49,5 @@ public class drawscript : MonoBehaviour
         transform.localScale = new Vector3(size, size, size);
         if ((ParticleSystem)GetComponent(typeof(ParticleSystem)) != null)
             ((ParticleSystem)GetComponent(typeof(ParticleSystem))).Play();
-    }
-
-    public virtual void Main()
-    {
     }
 }

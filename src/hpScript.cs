@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class hpScript : MonoBehaviour
@@ -73,8 +71,8 @@ public class hpScript : MonoBehaviour
             // A heart is always consumed and shows its effect, even at full health.
             if (hp < mhp)
                 hp++;
-            UnityEngine.Object.Instantiate(((GameScript)Camera.main.GetComponent(typeof(GameScript))).hearteffect, other.transform.position, Quaternion.identity);
-            UnityEngine.Object.Destroy(other.gameObject);
+            Instantiate(((GameScript)Camera.main.GetComponent(typeof(GameScript))).hearteffect, other.transform.position, Quaternion.identity);
+            Destroy(other.gameObject);
         }
     }
 
@@ -85,12 +83,12 @@ public class hpScript : MonoBehaviour
         {
             if ((PlayerScript)GetComponent(typeof(PlayerScript)) != null)
             {
-                int num = ((PlayerScript)GetComponent(typeof(PlayerScript))).playerid;
+                int playerid = ((PlayerScript)GetComponent(typeof(PlayerScript))).playerid;
                 // playerid 10 dodges with Random.Range(1, 100) >= 50, about half the time;
                 // playerid 14 takes no damage while timeslowing is nonzero.
-                if (num != 10)
+                if (playerid != 10)
                 {
-                    if (num != 14)
+                    if (playerid != 14)
                         hit(dmg);
                     else
                         if (((PlayerScript)GetComponent(typeof(PlayerScript))).timeslowing == 0)
@@ -113,9 +111,9 @@ public class hpScript : MonoBehaviour
         hp -= dmg;
         if (damageeffect != null)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(damageeffect, transform.position, transform.rotation) as GameObject;
+            GameObject effect = Instantiate(damageeffect, transform.position, transform.rotation);
             // Effects are parented under spawnparent, which Start and Update look up by name.
-            gameObject.transform.parent = spawnparent.transform;
+            effect.transform.parent = spawnparent.transform;
         }
         // Only the hit that takes hp to zero kills; a second hit in the same step would kill twice.
         if (hp <= 0 && hp + dmg > 0)
@@ -137,8 +135,8 @@ public class hpScript : MonoBehaviour
     {
         if (deadeffect != null)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(deadeffect, transform.position, transform.rotation) as GameObject;
-            gameObject.transform.parent = spawnparent.transform;
+            GameObject effect = Instantiate(deadeffect, transform.position, transform.rotation);
+            effect.transform.parent = spawnparent.transform;
         }
         if (gameObject.tag == "Player")
         {
@@ -151,7 +149,7 @@ public class hpScript : MonoBehaviour
     public virtual int gettagid(string tag)
     {
         // Unknown tags map to 0, the same id as Player.
-        int result = default(int);
+        int result = 0;
         switch (tag)
         {
             default:
@@ -176,9 +174,5 @@ public class hpScript : MonoBehaviour
                 }
         }
         return result;
-    }
-
-    public virtual void Main()
-    {
     }
 }
