@@ -7,7 +7,7 @@ public class BulletScript : MonoBehaviour
 	public int damage = 1;
 	public AudioSource soundeffect;
 	public int hitoffset;
-	// shit
+	// start
 	public int Stype;
 	public int side;
 	// movement
@@ -185,7 +185,7 @@ public class BulletScript : MonoBehaviour
 				case 1:
 					if(Time.time > delayshoottimer)
 					{
-						GameObject temp = Instantiate(bullet, transform.position, transform.rotation) as GameObject;
+						GameObject temp = Instantiate(bullet, transform.position, transform.rotation);
                         temp.transform.parent = transform.root.transform;
                         // Pushing the timer far ahead makes the delayed shot fire once per bullet.
                         delayshoottimer = Time.time + 99999999;
@@ -233,16 +233,15 @@ public class BulletScript : MonoBehaviour
 
 	public virtual IEnumerator Kill()
 	{
-		bool colli = true;
 		if(GetComponent(typeof(Collider2D)) != null) Collobj = gameObject; else Collobj = transform.Find("laser").gameObject;
 		// The collider doubles as the "still alive" flag, so a second Kill from Hit, lifetime or
 		// collision does nothing once the first has disabled it.
-		if(((Collider2D)Collobj.GetComponent(typeof(Collider2D))).enabled == colli)
+		if(((Collider2D)Collobj.GetComponent(typeof(Collider2D))).enabled == true)
 		{
 			switch(Dtype)
 			{
 				case 2:
-					GameObject temp = Instantiate(bullet, transform.position, transform.rotation) as GameObject;
+					GameObject temp = Instantiate(bullet, transform.position, transform.rotation);
 					temp.transform.parent = transform.root.transform;
 					break;
 			}

@@ -23,8 +23,8 @@ public class EffectScript : MonoBehaviour
 		if(makeparent == true) transform.parent = transform.parent.transform.parent;
 		// Zero speed would freeze size easing, so it falls back to 1.
 		if(speed == 0) speed = 1;
-		// Lifetime is scaled by 5 to match a normal time scale of 5, like timescaleconstant.
-		Blife *= 5;
+		// Lifetime is scaled by timescaleconstant, the normal time scale.
+		Blife *= timescaleconstant;
 		btimer = Time.time + Blife;
 		size.x = transform.localScale.x;
 		size.y = transform.localScale.y;
@@ -36,13 +36,12 @@ public class EffectScript : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		bool choose = true;
 		if(Time.timeScale != 0) timescalefactor = (int)Time.timeScale;
-		if(soundeffect != null) soundeffect.pitch = Time.timeScale / 5;
+		if(soundeffect != null) soundeffect.pitch = Time.timeScale / timescaleconstant;
 		if(Time.time > btimer)
 		{
 			// Parent is destroyed along with this effect when asked; requires a parent.
-			if(destroyparent == choose) Destroy(transform.parent.gameObject);
+			if(destroyparent == true) Destroy(transform.parent.gameObject);
 			Destroy(gameObject);
 		} else {
 			// Size and alpha are applied before being eased, so the first frame shows the starting

@@ -84,37 +84,33 @@ public class EnemyScript : MonoBehaviour
             {
                 case 0:
                     this.transform.position = new Vector3(Random.Range(-3f, 3f), 5, 0);
-                    float z1 = 180;
                     Quaternion q = this.transform.rotation;
                     Vector3 euler = q.eulerAngles;
-                    euler.z = z1;
+                    euler.z = 180;
                     q.eulerAngles = euler;
                     this.transform.rotation = q;
                     break;
                 case 1:
                     this.transform.position = new Vector3(Random.Range(-3f, 3f), -5, 0);
-                    float x2 = 0;
                     Quaternion q1 = this.transform.rotation;
                     Vector3 euler1 = q1.eulerAngles;
-                    euler1.z = x2;
+                    euler1.z = 0;
                     q1.eulerAngles = euler1;
                     this.transform.rotation = q1;
                     break;
                 case 2:
                     this.transform.position = new Vector3(3, Random.Range(-5f, 5f), 0);
-                    float z2 = 90;
                     Quaternion q2 = this.transform.rotation;
                     Vector3 euler2 = q2.eulerAngles;
-                    euler2.z = z2;
+                    euler2.z = 90;
                     q2.eulerAngles = euler2;
                     this.transform.rotation = q2;
                     break;
                 case 3:
                     this.transform.position = new Vector3(-3, Random.Range(-5f, 5f), 0);
-                    float z3 = -90;
                     Quaternion q3 = this.transform.rotation;
                     Vector3 euler3 = q3.eulerAngles;
-                    euler3.z = z3;
+                    euler3.z = -90;
                     q3.eulerAngles = euler3;
                     this.transform.rotation = q3;
                     break;
@@ -143,7 +139,7 @@ public class EnemyScript : MonoBehaviour
 
         if (predictor != null)
         {
-            predictorobj = Instantiate(predictor, this.transform.position, this.transform.rotation) as GameObject;
+            predictorobj = Instantiate(predictor, this.transform.position, this.transform.rotation);
             predictorobj.transform.parent = this.transform;
         }
 
@@ -353,14 +349,14 @@ public class EnemyScript : MonoBehaviour
         GameObject obj = null;
         if (Atype == 2)
         {
-            obj = Instantiate(bullet, this.transform.position + rotatorobj.transform.up * shootoffset, rotatorobj.transform.rotation) as GameObject;
+            obj = Instantiate(bullet, this.transform.position + rotatorobj.transform.up * shootoffset, rotatorobj.transform.rotation);
             obj.transform.parent = this.transform.parent;
             obj.GetComponent<BulletScript>().parentobj = this.gameObject;
             obj.GetComponent<BulletScript>().target = target;
         }
         else
         {
-            obj = Instantiate(bullet, this.transform.position + transform.up * shootoffset, this.transform.rotation) as GameObject;
+            obj = Instantiate(bullet, this.transform.position + transform.up * shootoffset, this.transform.rotation);
             obj.transform.parent = this.transform.parent;
             obj.GetComponent<BulletScript>().parentobj = this.gameObject;
         }

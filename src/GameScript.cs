@@ -248,7 +248,7 @@ public class GameScript : MonoBehaviour {
 				// 15 down to 0 as the remaining share of leveltime falls from 1 to 0.
 				float amt = (leveltimer-Time.time) / leveltime * 15;
 				GUIleveltimer.transform.localScale = new Vector3(amt,GUIleveltimer.transform.localScale.y,GUIleveltimer.transform.localScale.z);
-				((TextMesh)GUIleveltimerword.GetComponent(typeof(TextMesh))).text = "" + Mathf.Ceil((leveltimer-Time.time)/5);
+				((TextMesh)GUIleveltimerword.GetComponent(typeof(TextMesh))).text = "" + Mathf.Ceil((leveltimer-Time.time)/timescaleconstant);
 
 				// A spawntimer of -1 means every group of this layout has already started.
 				if (Time.time > spawntimer && spawntimer != -1) {
@@ -266,7 +266,7 @@ public class GameScript : MonoBehaviour {
 				// from 0 to 15 over each endlessleveltime.
 				float amt = (Time.time-endlesstimeroffset) / endlessleveltime * 15;
 				GUIleveltimer.transform.localScale = new Vector3(amt,GUIleveltimer.transform.localScale.y,GUIleveltimer.transform.localScale.z);
-				((TextMesh)GUIleveltimerword.GetComponent(typeof(TextMesh))).text = "" + Mathf.Ceil((Time.time-leveltimer)/5);
+				((TextMesh)GUIleveltimerword.GetComponent(typeof(TextMesh))).text = "" + Mathf.Ceil((Time.time-leveltimer)/timescaleconstant);
 
 				// Every endlessleveltime (50 game seconds, 10 displayed) the endless level goes
 				// one step more negative and a heart appears.
@@ -310,7 +310,7 @@ public class GameScript : MonoBehaviour {
 			if (Time.time + 50 > leveltimer && Time.time < leveltimer) {
 				if (Time.time > lastcountertimer) {
 					lastcountertimer = Time.time + 5;
-					((TextMesh)guiLastCounter.GetComponent(typeof(TextMesh))).text = "" + Mathf.Ceil((leveltimer-Time.time)/5);
+					((TextMesh)guiLastCounter.GetComponent(typeof(TextMesh))).text = "" + Mathf.Ceil((leveltimer-Time.time)/timescaleconstant);
 
 					StartCoroutine (lerpcounter ());
 				}
@@ -318,7 +318,7 @@ public class GameScript : MonoBehaviour {
 				lastcountertimer = Time.time + 50;
 
 				if (Time.time - leveltimer > 25) {
-					((TextMesh)guiLastCounter.GetComponent(typeof(TextMesh))).text = "" + (Mathf.Ceil((Time.time-leveltimer)/5) - 1);
+					((TextMesh)guiLastCounter.GetComponent(typeof(TextMesh))).text = "" + (Mathf.Ceil((Time.time-leveltimer)/timescaleconstant) - 1);
 
 					StartCoroutine (lerpcounter ());
 				}
@@ -370,12 +370,9 @@ public class GameScript : MonoBehaviour {
 		}
 
 		// Forces the number fully transparent in case 40 frames did not reach size 5.
-		int alpha2;
-		alpha2 = 0;
-
 		Color color2;
 		color2 = ((TextMesh)guiLastCounter.GetComponent(typeof(TextMesh))).color;
-		color2.a = alpha2;
+		color2.a = 0;
 		((TextMesh)guiLastCounter.GetComponent(typeof(TextMesh))).color = color2;
 
 	}
@@ -392,7 +389,7 @@ public class GameScript : MonoBehaviour {
 
 		// The whole game runs five times fast. Every duration is scaled by timescaleconstant, so
 		// displayed seconds match real seconds.
-		Time.timeScale = 5; 
+		Time.timeScale = timescaleconstant; 
 		leveltimecounter = 0;
 		// Must follow the timeScale change so that Update and the spawners see the new factor.
 		timescalefactor = (int)Time.timeScale;
@@ -413,12 +410,12 @@ public class GameScript : MonoBehaviour {
 			leveltimer = Time.time;
 		}
 
-		spawnparent = Instantiate(emptyEnemy,Vector3.zero,Quaternion.identity) as GameObject;
+		spawnparent = Instantiate(emptyEnemy,Vector3.zero,Quaternion.identity);
 		spawnparent.gameObject.name = "EmptyEnemy";
 
 		playerid = ((StartScript)GetComponent(typeof(StartScript))).characterid;
 		// characterid must be a valid index into player.
-		playerobj = Instantiate(player[playerid],Vector3.zero,Quaternion.identity) as GameObject;
+		playerobj = Instantiate(player[playerid],Vector3.zero,Quaternion.identity);
 		playerobj.gameObject.name = "Player";
 
 		SendMessage ("UpdateHealthm",((hpScript)playerobj.gameObject.GetComponent(typeof(hpScript))).mhp);
@@ -431,10 +428,10 @@ public class GameScript : MonoBehaviour {
 
 	public void StartFakeGame () {
 		Time.timeScale = 1;
-		spawnparent = Instantiate(emptyEnemy,Vector3.zero,Quaternion.identity) as GameObject;
+		spawnparent = Instantiate(emptyEnemy,Vector3.zero,Quaternion.identity);
 		spawnparent.gameObject.name = "EmptyEnemy";
 
-		playerobj = Instantiate(fakeplayer,Vector3.zero,Quaternion.identity) as GameObject;
+		playerobj = Instantiate(fakeplayer,Vector3.zero,Quaternion.identity);
 		playerobj.gameObject.name = "Player";
 		// Parented so that destroying spawnparent in EndFakeGame also removes the demo player.
 		playerobj.transform.parent = spawnparent.transform;
@@ -488,7 +485,7 @@ public class GameScript : MonoBehaviour {
 				Instantiate(endgameeffectloss,new Vector3(0,0,0),Quaternion.identity);
 				// The high score is compared in displayed seconds survived, and only in endless
 				// play.
-				if (((StartScript)GetComponent(typeof(StartScript))).endlesshighscore < (Time.time-leveltimer)/5 && level < 0)
+				if (((StartScript)GetComponent(typeof(StartScript))).endlesshighscore < (Time.time-leveltimer)/timescaleconstant && level < 0)
 					Instantiate(effectendlessnewrecord,new Vector3(0,1,0),Quaternion.identity);
 
 				// This is the share of the stage time left unused when the player lost.
@@ -533,7 +530,7 @@ public class GameScript : MonoBehaviour {
 	/// a heart collected or destroyed mid-growth.
 	/// </summary>
 	public IEnumerator SpawnHeart () {
-		GameObject hearte = Instantiate(heartobj,new Vector3(Random.Range(-2.5f,2.5f),Random.Range(-4.5f,4.5f),-1),Quaternion.identity) as GameObject;
+		GameObject hearte = Instantiate(heartobj,new Vector3(Random.Range(-2.5f,2.5f),Random.Range(-4.5f,4.5f),-1),Quaternion.identity);
 
 		Quaternion rotation = hearte.transform.localRotation;
 		Vector3 euler = rotation.eulerAngles;
@@ -571,7 +568,7 @@ public class GameScript : MonoBehaviour {
 	/// The same pattern as SpawnHeart, with a larger area and a final size of 0.08.
 	/// </summary>
 	public IEnumerator SpawnCoin () {
-		GameObject coine = Instantiate(coinobj,new Vector3(Random.Range(-3f,3f),Random.Range(-5f,5f),-1),Quaternion.identity) as GameObject;
+		GameObject coine = Instantiate(coinobj,new Vector3(Random.Range(-3f,3f),Random.Range(-5f,5f),-1),Quaternion.identity);
 		
 		Quaternion rotation = coine.transform.localRotation;
 		Vector3 euler = rotation.eulerAngles;
@@ -641,13 +638,13 @@ public class GameScript : MonoBehaviour {
 
 	public void Spawn (int id) {
 		// Enemies start at 100,100, well outside the play area.
-		GameObject a = Instantiate (enemy [id], new Vector3 (100, 100, 0), Quaternion.identity) as GameObject;
-		a.transform.parent = spawnparent.transform;
-		Quaternion rotation = a.transform.localRotation;
+		GameObject enemyobj = Instantiate (enemy [id], new Vector3 (100, 100, 0), Quaternion.identity);
+		enemyobj.transform.parent = spawnparent.transform;
+		Quaternion rotation = enemyobj.transform.localRotation;
 		Vector3 euler = rotation.eulerAngles;
 		euler.z = Random.Range (0, 360);
 		rotation.eulerAngles = euler;
-		a.transform.localRotation = rotation;
+		enemyobj.transform.localRotation = rotation;
 	}
 
 
@@ -662,8 +659,8 @@ public class GameScript : MonoBehaviour {
 		levelspawndata = new Vector4[data.Length];
 
 		for (int a=0;a < levelspawndata.Length;a++) {
-			string[] data2 = data[a].Split(","[0]);
-			levelspawndata [a] = new Vector4 (float.Parse (data2[0], CultureInfo.InvariantCulture), int.Parse (data2[1]), int.Parse (data2[2]), float.Parse (data2[3], CultureInfo.InvariantCulture));
+			string[] fields = data[a].Split(","[0]);
+			levelspawndata [a] = new Vector4 (float.Parse (fields[0], CultureInfo.InvariantCulture), int.Parse (fields[1]), int.Parse (fields[2]), float.Parse (fields[3], CultureInfo.InvariantCulture));
 		}
 	}
 
@@ -680,6 +677,6 @@ public class GameScript : MonoBehaviour {
 		// levelgroupname also indexes levelcolor, so it must be less than levelcolor.Length.
 		levelgroupname = (int)name.x;
 		levelgrouplv = (int)name.y;
-		((Camera)Camera.main.GetComponent(typeof(Camera))).backgroundColor = levelcolor[levelgroupname];
+		Camera.main.backgroundColor = levelcolor[levelgroupname];
 	}
 }
