@@ -1,6 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.Advertisements;
 using System.Collections;
 
@@ -131,7 +129,7 @@ public class StartScript : MonoBehaviour
     private GameObject drawrare;
     private GameObject drawlegendary;
     private int drawrarity =0;
-    private int ranc;
+    private int drawncharacter;
 
     private int scrollylevel;
 
@@ -560,11 +558,11 @@ drawcardeffect.active = false;
 			}else if(pausing ==0){
 				GUI.color = Color.white;
                     if(((GameScript)GetComponent(typeof(GameScript))).playerobj!=null){
-                        float LX = 0;
-                        if (lefthander==0) LX=10*sr; else LX =sw - 150 * sr - 10 * sr;
+                        float pausex = 0;
+                        if (lefthander==0) pausex=10*sr; else pausex =sw - 150 * sr - 10 * sr;
 
-                        if(GUI.Button(new Rect(LX,sh-150*sr-10*sr,150*sr,150*sr),string.Empty, GUIstyle[14]))
-                        {                    if(muteeffect ==0)buttonclick.Play();PauseOrResume();;}
+                        if(GUI.Button(new Rect(pausex,sh-150*sr-10*sr,150*sr,150*sr),string.Empty, GUIstyle[14]))
+                        {                    if(muteeffect ==0)buttonclick.Play();PauseOrResume();}
                     }
                 }
 			break;
@@ -585,14 +583,14 @@ drawcardeffect.active = false;
 
 
 			GUI.color = color[0]*0.5f;
-			a= lerp[3]; ;
+			a= lerp[3];
 			b = GUI.color;
 			b.a = a;
 			GUI.color = b;
 			GUI.DrawTexture(new Rect(sw/2-250*sr,sh/2-220*sr,500*sr,500*sr),tex[3]);
 			GUI.color = Color.white;
 
-			a= lerp[3]*0.2f; ;
+			a= lerp[3]*0.2f;
 			b = GUI.color;
 			b.a = a;
 			GUI.color = b;
@@ -604,7 +602,7 @@ drawcardeffect.active = false;
 			string text3 = null;
 			// Font sizes are changed for one label and set back from this value, since GUIStyle
 			// changes persist across frames.
-			float jj = GUIstyle[4].fontSize;
+			int savedfontsize = GUIstyle[4].fontSize;
 			if(levelnow>=0){
 			 text = "Lab "+ (levelnames.x+1)+"."+(levelnames.y+1);
 			text2 = Mathf.Round(100- showpercentage)+"%";
@@ -640,7 +638,7 @@ drawcardeffect.active = false;
 
 
 			GUI.color = color[0]*0.5f;
-			a= lerp[3]; ;
+			a= lerp[3];
 			b = GUI.color;
 			b.a = a;
 			GUI.color = b;
@@ -648,15 +646,15 @@ drawcardeffect.active = false;
 			GUI.Label(new Rect(sw/2-200*sr,sh/2-150*sr,400*sr,100*sr),text2,GUIstyle[4]);
 			GUIstyle[4].fontSize =  (int)(GUIstyle[4].fontSize*0.3f);
 			GUI.color = color[0]*0.5f;
-			a= lerp[3]; ;
+			a= lerp[3];
 			b = GUI.color;
 			b.a = a;
 			GUI.color = b;
 			GUI.Label(new Rect(sw/2-200*sr,sh/2+120*sr,400*sr,100*sr),text3,GUIstyle[4]);
-			GUIstyle[4].fontSize = (int) jj ;
+			GUIstyle[4].fontSize = savedfontsize;
 
 			GUI.color = Color.white;
-			a = lerp[3]; ;
+			a = lerp[3];
 			 b = GUI.color;
 			b.a = a;
 			GUI.color = b;
@@ -838,22 +836,22 @@ drawcardeffect.active = false;
                     // Draws again until a character of the chosen rarity comes up; this never ends
                     // if characterrare has no entry of that rarity.
                     while(true){
-                        ranc = Random.Range(0,charactertex.Length);
-                        if(characterrare[ranc]==drawrarity){
+                        drawncharacter = Random.Range(0,charactertex.Length);
+                        if(characterrare[drawncharacter]==drawrarity){
                             break;
                         }
                     }
                     
-                    if(characterown[ranc]==0) drawnew.active = true;
-                    if(characterrare[ranc] == 1)drawrare.active = true;
-                    if(characterrare[ranc] == 2)drawlegendary.active = true;
+                    if(characterown[drawncharacter]==0) drawnew.active = true;
+                    if(characterrare[drawncharacter] == 1)drawrare.active = true;
+                    if(characterrare[drawncharacter] == 2)drawlegendary.active = true;
                     drawAobj=Object.Instantiate(draweffectA,Vector3.zero+new Vector3(0,-0.5f,0),Quaternion.identity);
                     drawBobj=Object.Instantiate(draweffectB,Vector3.zero+new Vector3(0,-0.5f,0),Quaternion.identity);
                     
 
-                    ((SpriteRenderer) drawplayer.GetComponent(typeof(SpriteRenderer))).sprite = charactersprite[ranc];
+                    ((SpriteRenderer) drawplayer.GetComponent(typeof(SpriteRenderer))).sprite = charactersprite[drawncharacter];
 
-                    characterown[ranc] = 1;
+                    characterown[drawncharacter] = 1;
                     savecharacter();
 
 
@@ -871,7 +869,7 @@ drawcardeffect.active = false;
                 break;
             case 6:
                 GUI.color = Color.white;
-                GUI.Label(new Rect(sw/2-400*sr,sh-300*sr,800*sr,65*sr),string.Empty+charactername[ranc],GUIstyle[16]);
+                GUI.Label(new Rect(sw/2-400*sr,sh-300*sr,800*sr,65*sr),string.Empty+charactername[drawncharacter],GUIstyle[16]);
                 if(GUI.Button(new Rect(sw/2-100*sr,sh-200*sr,200*sr,65*sr),"back",GUIstyle[13])){
                     if(muteeffect==0)buttonclick.Play();
                     draweffect.SendMessage("init");
@@ -1000,7 +998,7 @@ drawcardeffect.active = false;
         }else StartCoroutine(Resume());
     }
 
-    public System.Collections.IEnumerator Resume()
+    public IEnumerator Resume()
 	{
 		// Uses real time, because timeScale is still 0 during the countdown.
 		float waittime = Time.realtimeSinceStartup+3;
@@ -1017,7 +1015,7 @@ drawcardeffect.active = false;
         pausing = 0;
 	}
 	
-	public System.Collections.IEnumerator CutScene()
+	public IEnumerator CutScene()
 	{
 
         GUIstate = -1;
@@ -1046,15 +1044,15 @@ drawcardeffect.active = false;
         GUI.color = new Color(0.2f,0.2f,0.2f,alpha);
         GUI.DrawTexture(new Rect(0,0,sw,sh),tex[0]);
 
-        var jj =GUIstyle[4].fontSize;
+        var savedfontsize =GUIstyle[4].fontSize;
 
         GUI.color = new Color(0.7f,0.7f,1,alpha*0.8f);
         // As alpha fades from 1 to 0, the button for the chosen side grows from half to full
         // screen width.
-        var aa = sw/2*(2-alpha);
+        var buttonsize = sw/2*(2-alpha);
         if(lefthander ==1) {
 
-            GUI.Button(new Rect(sw/4-aa/2,sh/2-aa/2,aa,aa),"Left handed",GUIstyle[19]);
+            GUI.Button(new Rect(sw/4-buttonsize/2,sh/2-buttonsize/2,buttonsize,buttonsize),"Left handed",GUIstyle[19]);
 
             GUI.color = new Color( 1,0.7f,0.7f,alpha*0.8f);
             GUI.Button(new Rect(sw/2,sh/2-sw/4,sw/2,sw/2),"Right handed",GUIstyle[19]);
@@ -1067,14 +1065,14 @@ drawcardeffect.active = false;
             GUI.Button(new Rect(0,sh/2-sw/4,sw/2,sw/2),"Left handed",GUIstyle[19]);
 
             GUI.color = new Color( 1,0.7f,0.7f,alpha*0.8f);
-            GUI.Button(new Rect(sw*3/4-aa/2,sh/2-aa/2,aa,aa),"Right handed",GUIstyle[19]);
+            GUI.Button(new Rect(sw*3/4-buttonsize/2,sh/2-buttonsize/2,buttonsize,buttonsize),"Right handed",GUIstyle[19]);
 
             GUI.color = new Color(0.9f,0.9f,0.9f,1*alpha);
         }
 
         GUIstyle[4].fontSize =  (int)(70*sr);
         GUI.Label(new Rect(0,sh/2-400*sr,sw,100*sr),"This game is an one handed game\nPlease choose your side",GUIstyle[4]);
-        GUIstyle[4].fontSize = (int) jj ;
+        GUIstyle[4].fontSize = savedfontsize;
 
     }
 
@@ -1083,7 +1081,7 @@ drawcardeffect.active = false;
         GUI.color = new Color(0.2f,0.2f,0.2f,1);
         GUI.DrawTexture(new Rect(0,0,sw,sh),tex[0]);
 
-        var jj =GUIstyle[4].fontSize;
+        var savedfontsize =GUIstyle[4].fontSize;
 
         GUI.color = new Color(0.7f,0.7f,1,0.8f);
 
@@ -1107,7 +1105,7 @@ drawcardeffect.active = false;
 
         GUIstyle[4].fontSize =  (int)(70*sr);
         GUI.Label(new Rect(0,sh/2-400*sr,sw,100*sr),"This game is an one handed game\nPlease choose your side",GUIstyle[4]);
-        GUIstyle[4].fontSize = (int) jj ;
+        GUIstyle[4].fontSize = savedfontsize;
 
     }
     public void ShowConfig(int lastGUIstate)
@@ -1135,14 +1133,14 @@ drawcardeffect.active = false;
         }
     }
 
-    public System.Collections.IEnumerator Lerp(int id, float from, float to, float speed)
+    public IEnumerator Lerp(int id, float from, float to, float speed)
 	{
 		// Several coroutines may share one slot; the last one started sets the target, but every
 		// running one keeps stepping it.
 		lerp[id] = from;
 		lerptarget[id] = to;
 		int i;
-		float lasttime = Time.realtimeSinceStartup;;
+		float lasttime = Time.realtimeSinceStartup;
 		for(i=0;i<90 ;i++){
 			// Eases with real elapsed time so the fade also runs while time is paused; it always
 			// snaps to the target after 90 frames.
@@ -1169,9 +1167,9 @@ drawcardeffect.active = false;
 		b1.a = a;
 		GUI.color = b1;
 
-		var d =   80 ;
-		var e = 0;
-		GUI.Label(new Rect(0, scrolly+th*(e-1) +sh*lerp[0],sw,th),"Endless",GUIstyle[2]);
+		var endlessrequirestar = 80;
+		var endlessrow = 0;
+		GUI.Label(new Rect(0, scrolly+th*(endlessrow-1) +sh*lerp[0],sw,th),"Endless",GUIstyle[2]);
 
         GUI.color = Color.white;
 
@@ -1180,8 +1178,8 @@ drawcardeffect.active = false;
 		b1.a = a;
 		GUI.color = b1;
 		// Endless mode opens once 80 stars are collected.
-		if(guitotalstar>=d){
-			if(GUI.Button(new Rect(sw/2-th/2-th, scrolly+th*e +sh*lerp[0],th*3,th),""+endlesshighscore+" sec",GUIstyle[1])&&GUIstate==1&&scrolling==0)
+		if(guitotalstar>=endlessrequirestar){
+			if(GUI.Button(new Rect(sw/2-th/2-th, scrolly+th*endlessrow +sh*lerp[0],th*3,th),""+endlesshighscore+" sec",GUIstyle[1])&&GUIstate==1&&scrolling==0)
 			{
 				if(muteeffect ==0)buttonclick.Play();
 				GUIstate = 2;
@@ -1193,8 +1191,8 @@ drawcardeffect.active = false;
                 GUIstate = -3;
             }
         }else{
-            GUI.Label(new Rect(sw/2-th/2-th + 1 * th, scrolly+th*e +sh*lerp[0]-10*sr,th,th),string.Empty+d,GUIstyle[8]);
-            GUI.DrawTexture(new Rect(sw/2-th/2-th + 1 * th, scrolly+th*e +sh*lerp[0],th,th),tex[6]);
+            GUI.Label(new Rect(sw/2-th/2-th + 1 * th, scrolly+th*endlessrow +sh*lerp[0]-10*sr,th,th),string.Empty+endlessrequirestar,GUIstyle[8]);
+            GUI.DrawTexture(new Rect(sw/2-th/2-th + 1 * th, scrolly+th*endlessrow +sh*lerp[0],th,th),tex[6]);
             }
 
 		for(i=0;i<level.Length;i++){
@@ -1347,9 +1345,8 @@ Object.Instantiate(WinEffect,transform.position+new Vector3(0,0,10), transform.r
         // A level with 0 stored stars has never been won, so the first win adds 20 coins.
         if(levelstar[levelnow] ==0){coinsadded +=20;newlevelunlocked=1;} else newlevelunlocked=0;
 
-        var a = characterid;
         // Character 13 gives a 10% coin bonus, rounded: 17 becomes 19.
-        if(a==13) coinsadded = (int) Mathf.Round(coinsadded*1.1f);
+        if(characterid==13) coinsadded = (int) Mathf.Round(coinsadded*1.1f);
 
         updatecoin(coins+coinsadded);
 
@@ -1408,7 +1405,7 @@ Object.Instantiate(WinEffect,transform.position+new Vector3(0,0,10), transform.r
 
     public void getall() {//get data from PlayerPrefs and rewrite levelstar[]
 
-        string s = default(string);
+        string s;
         int i;
         if (PlayerPrefs.HasKey("SaveData"))
         {
