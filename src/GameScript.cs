@@ -530,37 +530,37 @@ public class GameScript : MonoBehaviour {
 	/// a heart collected or destroyed mid-growth.
 	/// </summary>
 	public IEnumerator SpawnHeart () {
-		GameObject hearte = Instantiate(heartobj,new Vector3(Random.Range(-2.5f,2.5f),Random.Range(-4.5f,4.5f),-1),Quaternion.identity);
+		GameObject heart = Instantiate(heartobj,new Vector3(Random.Range(-2.5f,2.5f),Random.Range(-4.5f,4.5f),-1),Quaternion.identity);
 
-		Quaternion rotation = hearte.transform.localRotation;
+		Quaternion rotation = heart.transform.localRotation;
 		Vector3 euler = rotation.eulerAngles;
 		euler.z = Random.Range(0,360);
 		rotation.eulerAngles = euler;
-		hearte.transform.localRotation = rotation;
+		heart.transform.localRotation = rotation;
 
-		hearte.transform.parent = spawnparent.transform;
+		heart.transform.parent = spawnparent.transform;
 		float size = 0;
 		Vector3 scale;
 		
 		for(int i=0;i<30;i++) {
-			if(hearte == null) {
+			if(heart == null) {
 				break;
 			}
 			
-			scale = hearte.transform.localScale;
+			scale = heart.transform.localScale;
 			scale.x = size;
 			scale.y = size;
-			hearte.transform.localScale = scale;
+			heart.transform.localScale = scale;
 			size = Mathf.Lerp(size,0.2f,Time.deltaTime*2);
 			yield return null;
 		}
 
-		if (hearte != null) {
+		if (heart != null) {
 			size = 0.2f;
-			scale = hearte.transform.localScale;
+			scale = heart.transform.localScale;
 			scale.x = size;
 			scale.y = size;
-			hearte.transform.localScale = scale;
+			heart.transform.localScale = scale;
 		}
 	}
 
@@ -568,37 +568,37 @@ public class GameScript : MonoBehaviour {
 	/// The same pattern as SpawnHeart, with a larger area and a final size of 0.08.
 	/// </summary>
 	public IEnumerator SpawnCoin () {
-		GameObject coine = Instantiate(coinobj,new Vector3(Random.Range(-3f,3f),Random.Range(-5f,5f),-1),Quaternion.identity);
+		GameObject coin = Instantiate(coinobj,new Vector3(Random.Range(-3f,3f),Random.Range(-5f,5f),-1),Quaternion.identity);
 		
-		Quaternion rotation = coine.transform.localRotation;
+		Quaternion rotation = coin.transform.localRotation;
 		Vector3 euler = rotation.eulerAngles;
 		euler.z = Random.Range(0,360);
 		rotation.eulerAngles = euler;
-		coine.transform.localRotation = rotation;
+		coin.transform.localRotation = rotation;
 		
-		coine.transform.parent = spawnparent.transform;
+		coin.transform.parent = spawnparent.transform;
 		float size = 0;
 		Vector3 scale;
 		
 		for(int i=0;i<30;i++) {
-			if(coine == null) {
+			if(coin == null) {
 				break;
 			}
 
-			scale = coine.transform.localScale;
+			scale = coin.transform.localScale;
 			scale.x = size;
 			scale.y = size;
-			coine.transform.localScale = scale;
+			coin.transform.localScale = scale;
 			size = Mathf.Lerp(size,0.08f,Time.deltaTime*2);
 			yield return null;
 		}
 
-		if (coine != null) {
+		if (coin != null) {
 			size = 0.08f;
-			scale = coine.transform.localScale;
+			scale = coin.transform.localScale;
 			scale.x = size;
 			scale.y = size;
-			coine.transform.localScale = scale;
+			coin.transform.localScale = scale;
 		}
 	}
 
