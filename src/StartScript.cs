@@ -1560,7 +1560,7 @@ Object.Instantiate(WinEffect,transform.position+new Vector3(0,0,10), transform.r
             for (i = 0; i < sa.Length; i++)characterown[i] =System.Int32.Parse(sa[i]);
             // Carries on from where the parse stopped, so only the slots beyond the saved list are
             // cleared.
-            for(i= i; i < charactertex.Length;i++)  characterown[i] =0;
+            for(; i < charactertex.Length;i++)  characterown[i] =0;
             characterid= PlayerPrefs.GetInt("characterid");
         }else{
             for(i= 0; i < charactertex.Length;i++)  characterown[i] =0;
